@@ -1,0 +1,58 @@
+ using UnityEngine;
+using System.Collections.Generic;
+using System.Linq;
+
+/// <summary>
+/// Turns toward a target, by default the player; Check_target picks the nearest living info on the
+/// other side.
+/// </summary>
+public class LookAt : MonoBehaviour {
+	 
+	public float speed_look = 15.0f;
+	public bool fix_y = true;
+	public bool auto_look_player = false;
+	public info inf;
+	public GameObject target;
+	public GameObject child;
+	void Start() {
+        inf = transform.root.GetComponentInChildren<info>();
+	}
+
+
+    public void Check_target() {
+
+		var xx = FindObjectsOfType<info>().ToList();
+		xx.Remove(inf);
+		// Keeps only those on the opposite bot side that are alive; with none left the current
+		// target is kept.
+		xx =  xx.Where(item=>item.bot!=inf.bot && item.dead==false).ToList();
+		List<GameObject> xxGO = new List<GameObject>();
+		xxGO.AddRange(  xx.Select(item=>item.gameObject));
+		if( xxGO.Count!=0)
+		target = easy.me.proche(xxGO,transform.position);
+
+    }
+	// Update is called once per frame
+	void  Update () {
+		if(target!= null){
+            var taa = target.transform.position + new Vector3(0, 1, 0);
+
+			// With fix_y the aim point takes this object's height so it only turns around the
+			// vertical axis.
+			if(fix_y)taa.y = transform.position.y;
+			if( Vector3.Distance(target.transform.position,  transform.position)>30)
+			{
+                transform.LookAt(taa); 
+			}else
+			{
+                transform.LookAt(taa);
+			}
+
+        }else
+        {
+            // A lost target falls back to the player, so the next frame has something to face.
+            target = easy.me.iam;
+        }
+
+	}
+}
