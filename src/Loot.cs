@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Loot : MonoBehaviour
+{
+    public Sprite icon;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Myik : MonoBehaviour
+{
+    public Transform hand_droite;
+}

@@ -1,0 +1,1 @@
+public enum foot { Runne, Touche, Corner, SixMetre, But }

@@ -1,0 +1,1 @@
+public enum sonone { click, buy, buynot, money }
