@@ -111,11 +111,10 @@ public class Ballon : MonoBehaviour {
                 // Stops the point on the surface it hit instead of passing through it.
                 segments[i] = segments[i - 1] + segVelocity.normalized * hit.distance;
                 if (use_Curve) {
-                    // 0 * i is always 0, so a bounce point always gets the curve value at its
-                    // start.
-                    segments[i].x += CurveX.Evaluate(0 * i);
-                    segments[i].y += CurveY.Evaluate(0 * i);
-                    segments[i].z += CurveZ.Evaluate(0 * i);
+                    // Fraction of the path done, as for the other points.
+                    segments[i].x += CurveX.Evaluate(1f / segmentCount * i);
+                    segments[i].y += CurveY.Evaluate(1f / segmentCount * i);
+                    segments[i].z += CurveZ.Evaluate(1f / segmentCount * i);
                 }
                 // Keeps every point between 0.25 and 150 in height, so the path never dips under
                 // the floor.

@@ -114,7 +114,7 @@ public class HorseSound : MonoBehaviour
 		}
 		else if (speed >= 1f && speed < 2f)
 		{
-			walk.volume = 0f;
+			walk.volume = 1f;
 			galop.volume = 0f;
 			trot.volume = 0f;
 			fast.volume = 0f;

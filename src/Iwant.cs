@@ -29,9 +29,8 @@ public class Iwant : MonoBehaviour {
 
         if (Check_loot)
         {
-            // The int max is exclusive, so with Count - 1 the last food entry is never picked;
-            // Count must be at least 2.
-            need = Random.Range(0, invo.me.all_food.Count - 1);
+            // The int max is exclusive, so any food entry can be picked.
+            need = Random.Range(0, invo.me.all_food.Count);
             img.sprite = invo.me.all_food[need].GetComponent<Loot>().icon;
         }
         else if (img != null)
@@ -52,7 +51,7 @@ public class Iwant : MonoBehaviour {
         
 
         if (Check_loot) {
-            need = Random.Range(0, invo.me.all_food.Count - 1);
+            need = Random.Range(0, invo.me.all_food.Count);
             img.sprite = invo.me.all_food[need].GetComponent<Loot>().icon;
             ///refresh look
 

@@ -15,8 +15,8 @@ public class MyCrossPromo : MonoBehaviour {
 	public RawImage img;
     public bool AdShown ;
     public bool LogOn;
-	private string DescriptorUrl = "https://docs.google.com/uc?export=&id=YOUR_DESCRIPTOR_FILE_ID";
-	private string ImageUrl = "https://docs.google.com/uc?export=&id=YOUR_IMAGE_FILE_ID";
+	public string DescriptorUrl = "https://docs.google.com/uc?export=&id=YOUR_DESCRIPTOR_FILE_ID";
+	public string ImageUrl = "https://docs.google.com/uc?export=&id=YOUR_IMAGE_FILE_ID";
 	private string id = "com.garvaro.superskyflydaddy";
 
 	public void Reactive(){

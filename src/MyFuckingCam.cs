@@ -140,6 +140,7 @@ public class MyFuckingCam : MonoBehaviour {
         if (fix_pos.z != 0) {
             finpos.z = fix_pos.z;
         }
+        transform.position = finpos;
         // speed_look_at 0 aims at once; any other value turns toward the target over time.
         if (speed_look_at == 0) {
             transform.LookAt(target.position + look_offset);

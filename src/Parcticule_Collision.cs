@@ -14,7 +14,7 @@ public class Parcticule_Collision : MonoBehaviour
     public LayerMask layerMask;
     public bool rig_boost;
     public float dmg = 1;
-    void Start()
+    void Awake()
     {
         ps = GetComponent<ParticleSystem>();
         collisionEvents = new List<ParticleCollisionEvent>();
@@ -24,8 +24,7 @@ public class Parcticule_Collision : MonoBehaviour
 
     void OnEnable()
     {
-        // ps is set in Start, which runs after the first OnEnable, so the layer mask is only
-        // applied on later enables.
+        // ps is set in Awake, which runs before the first OnEnable.
         if (ps != null)
         {
             var collision = ps.collision;

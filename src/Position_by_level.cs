@@ -21,8 +21,8 @@ public class Position_by_level : MonoBehaviour {
         {
             Vector3 vv = item.transform.position;
             vv.x += Random.Range(-5, 5);
-            // Ints exclude the max, so each step drops 1 to 5 units or stays: e.g. 0, -3, -3, -7.
-            vv.y = last_y + Random.Range(-5, 0);
+            // Ints exclude the max, so each step drops 0 to 5 units: e.g. 0, -3, -3, -7.
+            vv.y = last_y + Random.Range(-5, 1);
             vv.z += Random.Range(-5, 5);
             last_y = vv.y;
             item.transform.position = vv;

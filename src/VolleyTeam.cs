@@ -119,17 +119,17 @@ public class VolleyTeam : MonoBehaviour {
         }
     }
     /// <summary>
-    /// Starts from the collider's world position and adds random world-space bound coordinates; the
-    /// result is flattened to ground level.
+    /// Picks a random point inside the collider's world-space bounds; the result is flattened to
+    /// ground level.
     /// </summary>
     public Vector3 random_pos_in_bounds(Collider c) {
         Vector3 extent = c.transform.position;
 
         Bounds b = c.bounds;
         Debug.Log(b.max.x);
-        extent.x += Random.Range(b.min.x, b.max.x); //left/right
-        extent.y += Random.Range(b.min.y, b.max.z); //up/down
-        extent.z += Random.Range(b.min.z, b.max.z); //forward/back
+        extent.x = Random.Range(b.min.x, b.max.x); //left/right
+        extent.y = Random.Range(b.min.y, b.max.y); //up/down
+        extent.z = Random.Range(b.min.z, b.max.z); //forward/back
         extent.y = 0;
         return extent;
     }

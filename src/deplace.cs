@@ -433,9 +433,8 @@ public class deplace : MonoBehaviour
                 linearTargetDirection = Camera.main.transform.rotation * velocityDirection;
             }
 
-            // The turn per step is deltaTime divided by speed_rotation, so a larger speed_rotation
-            // turns more slowly here, the reverse of lookme.
-            newRotation = Vector3.RotateTowards(newRotation, linearTargetDirection, Time.deltaTime * (1 / speed_rotation), 1);
+            // The turn per step is deltaTime times speed_rotation, as in lookme.
+            newRotation = Vector3.RotateTowards(newRotation, linearTargetDirection, Time.deltaTime * speed_rotation, 1);
             newRotation.y = 0;
             transform.rotation = Quaternion.LookRotation(newRotation);
 
@@ -522,13 +521,12 @@ public class deplace : MonoBehaviour
         Debug.DrawLine(transform.position + transform.up * 5, transform.position - transform.up * 5, Color.green, 1.0f);
 
 
-        // The ray starts 5 units up, so distances include that offset. With the default threshold
-        // of 2 the ray start is already farther than 2, which never counts as on ground.
+        // The ray starts 5 units up, so that offset is taken off to get the distance from the feet.
         if (Physics.Raycast(transform.position + Vector3.up * 5, Vector3.down, out hit, 100, ground.Layer_Ground))
         {
-            ground.hit_ground_distance = hit.distance;
+            ground.hit_ground_distance = hit.distance - 5;
 
-            if (hit.distance > ground.hit_ground_distance_set_bool)
+            if (ground.hit_ground_distance > ground.hit_ground_distance_set_bool)
             {
                 ground.OnGroud = false;
             }

@@ -209,9 +209,9 @@ public class gWeapon : MonoBehaviour {
 				o.transform.SetParent(shoot_pos.transform);
 				Destroy(o,1f);
 				}
-			// Reaching exactly zero adds the reload time once; the count is not refilled here.
+			// Reaching exactly zero adds the reload time once and refills the magazine.
 			if(munition==0) {
-				
+				munition = munition_max;
 				nextFire+=timeRecharge;
 			}
 			if (sound.Length!=0) {

@@ -65,7 +65,7 @@ public class ggrenade : MonoBehaviour {
 			Destroy(sfx_go,5f);
 		}
 		if(easyparty!=-1) {
-			easy.me.Draw_Particule(transform,0);
+			easy.me.Draw_Particule(transform,easyparty);
 		}
 		Sonman.me.play_sound(son,transform.position);
 		// Destruction waits until the end of the frame, so the overlap below still uses this
