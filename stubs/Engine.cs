@@ -289,8 +289,29 @@ namespace UnityEngine
         {
             for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || t.Assembly == typeof(Object).Assembly || t.IsDefined(typeof(SerializableAttribute))))
+                    if ((f.Attributes & FieldAttributes.NotSerialized) == 0 && (f.IsPublic || f.IsDefined(typeof(SerializeField)) || t.Assembly == typeof(Object).Assembly || t.IsDefined(typeof(SerializableAttribute))))
                         yield return f;
+        }
+
+        /// <summary>Serialized fields are never null, as after the engine's own set-up: empty arrays,
+        /// lists and strings, new serializable classes.</summary>
+        internal static void Fill(object target, int depth = 0)
+        {
+            if (depth > 4) return;
+            foreach (FieldInfo f in Fields(target.GetType()))
+            {
+                if (f.GetValue(target) != null || f.DeclaringType.Assembly == typeof(Object).Assembly) continue;
+                Type t = f.FieldType;
+                if (t == typeof(string)) f.SetValue(target, "");
+                else if (t.IsArray) f.SetValue(target, Array.CreateInstance(t.GetElementType(), 0));
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(target, Activator.CreateInstance(t));
+                else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute)) && !typeof(Object).IsAssignableFrom(t) && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    object n = Activator.CreateInstance(t);
+                    f.SetValue(target, n);
+                    Fill(n, depth + 1);
+                }
+            }
         }
 
         static void CopyFields(object from, object to, Dictionary<object, object> map)

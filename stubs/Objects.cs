@@ -110,6 +110,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             var c = (Component)Activator.CreateInstance(type, true);
+            Cloner.Fill(c);
             c.gameObject = this;
             components.Add(c);
             if (activeInHierarchy && c is Behaviour b) EngineHost.Wake(b);
