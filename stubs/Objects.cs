@@ -160,6 +160,8 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
+        public void SendMessage(string method) => gameObject.SendMessage(method);
+        public void SendMessage(string method, object value) => gameObject.SendMessage(method, value);
         public void SendMessage(string method, SendMessageOptions options) => gameObject.SendMessage(method, options);
         public void SendMessage(string method, object value, SendMessageOptions options) => gameObject.SendMessage(method, value, options);
         public void BroadcastMessage(string method, SendMessageOptions options) => gameObject.BroadcastMessage(method, options);
