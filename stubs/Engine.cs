@@ -30,6 +30,7 @@ namespace UnityEngine
         /// <summary>Empties the world and the clock, so each run or test starts from nothing.</summary>
         public static void Reset()
         {
+            foreach (GameObject go in objects) { go.destroyed = true; go.components.ForEach(c => c.destroyed = true); }
             objects.Clear(); destroys.Clear(); invokes.Clear(); toStart.Clear(); scenes.Clear();
             Coroutines.running.Clear(); Resources.Clear(); Application.openedURLs.Clear();
             Physics.ignored.Clear(); Physics.gravity = new Vector3(0, -9.81f, 0);

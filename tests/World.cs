@@ -71,6 +71,9 @@ public abstract class World
         return cam;
     }
 
+    protected static GameObject Named(string name) =>
+        System.Array.Find(Object.FindObjectsOfType<Transform>(), t => t.name == name)?.gameObject;
+
     protected static void Step(int frames = 1)
     {
         for (int i = 0; i < frames; i++) EngineHost.Step();
