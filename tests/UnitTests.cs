@@ -23,9 +23,17 @@ public class UnitTests : World
         Assert.Equal("Player", player.tag);
         Assert.Equal(9, bot.gameObject.layer);
 
+        var txt = new GameObject("txt_dmg");
+        txt.AddComponent<UnityEngine.UI.Text>();
+        txt.AddComponent<txtdmg>();
+        Resources.Register("txt_dmg", txt);
+        player.see_txt = true;
         player.takethis(5);
         player.takethis(5);
         Assert.Equal(25, player.life);
+        Step();
+        Assert.Equal("5", Object.FindObjectOfType<txtdmg>().GetComponent<UnityEngine.UI.Text>().text);
+        Assert.InRange(game.dmg_total, 5, 5.5f);
         Run(0.12f);
         player.takethis(5);
         Assert.Equal(20, player.life);
