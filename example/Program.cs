@@ -140,6 +140,7 @@ static class Program
         EngineHost.Step();
         Console.WriteLine($"== level {EngineHost.loadedScene} loaded (inlevel {GameManager.me.inlevel}), promo active {promo.gameObject.activeSelf}");
 
+        info bot = easy.me.team[1].unit[0].GetComponent<info>();
         ETCInput.SetButton("fire", true);
         float start = Time.time;
         while (!easy.me.isfinish && Time.time - start < 20) EngineHost.Step();
@@ -149,7 +150,7 @@ static class Program
         foreach (string name in new[] { "player shots", "bot shots" })
             Console.WriteLine($"== {name}: {Array.Find(UnityEngine.Object.FindObjectsOfType<ParticleSystem>(), p => p.name == name).particleCount} fired");
         info me = easy.me.scriptplayer;
-        Console.WriteLine($"== player life {me.life}/{me.max_life}, dead {me.dead}; bots left {easy.me.team[1].unit.Count}");
+        Console.WriteLine($"== player life {me.life}/{me.max_life}, dead {me.dead}; bot life {bot.life}, dead {bot.dead}; bots left {easy.me.team[1].unit.Count}");
         Console.WriteLine($"== after {Time.time - start:F2} s: score {easy.me.score}, finished {easy.me.isfinish}, won {easy.me.youwin}, " +
             $"game-over panel {LinkUi.me.masque[2].list[0].activeSelf}");
     }
