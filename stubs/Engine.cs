@@ -143,7 +143,7 @@ namespace UnityEngine
             if (obj is null || obj.destroyed) return;
             if (obj is GameObject go)
             {
-                if (go.activeInHierarchy) foreach (Transform t in go.transform.Subtree().ToList()) if (t.gameObject.activeInHierarchy) Sleep(t.gameObject);
+                foreach (Transform t in go.transform.Subtree().ToList()) if (t.gameObject.activeInHierarchy) Sleep(t.gameObject);
                 foreach (Transform t in go.transform.Subtree().ToList())
                 {
                     foreach (Component c in t.gameObject.components.ToList())
@@ -158,8 +158,11 @@ namespace UnityEngine
             }
             else if (obj is Component c && !(c is Transform))
             {
-                if (c is Behaviour b && b.awoken && b.enabled && c.gameObject.activeInHierarchy) Messages.Call(b, "OnDisable");
-                if (c is Behaviour b2 && b2.awoken) Messages.Call(b2, "OnDestroy");
+                if (c is Behaviour b && b.awoken)
+                {
+                    if (b.enabled && c.gameObject.activeInHierarchy) Messages.Call(b, "OnDisable");
+                    Messages.Call(b, "OnDestroy");
+                }
                 c.gameObject.components.Remove(c);
                 c.destroyed = true;
             }
@@ -344,16 +347,14 @@ namespace UnityEngine
         }
     }
 
-    public class WWW : IDisposable
+    public class WWW
     {
         readonly Task<byte[]> task;
         static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
-        public string url { get; }
 
         /// <summary>Really downloads: file:// from disk, anything else over HTTP.</summary>
         public WWW(string url)
         {
-            this.url = url;
             if (url.StartsWith("file://"))
             {
                 try { task = Task.FromResult(System.IO.File.ReadAllBytes(new Uri(url).LocalPath)); }
@@ -372,9 +373,7 @@ namespace UnityEngine
         public bool isDone => task.IsCompleted;
         public string error => !task.IsCompleted ? null : task.IsFaulted ? task.Exception.GetBaseException().Message : null;
         public byte[] bytes => task.IsCompletedSuccessfully ? task.Result : new byte[0];
-        public string text => System.Text.Encoding.UTF8.GetString(bytes);
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-        public void Dispose() { }
     }
 }
 

@@ -6,8 +6,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum HumanBodyBones { Hips, Head, LeftHand, RightHand }
-    public enum KeyCode { None, Space, Escape, Return }
+    public enum HumanBodyBones { RightHand }
+    public enum KeyCode { None, Space }
 
     public struct AnimatorStateInfo
     {
@@ -15,7 +15,7 @@ namespace UnityEngine
     }
 
     public class RuntimeAnimatorController : Object { }
-    public class AnimationClip : Object { public float length = 1; }
+    public class AnimationClip : Object { }
 
     /// <summary>Maps clip names to the clips that replace them.</summary>
     public class AnimatorOverrideController : RuntimeAnimatorController
@@ -67,14 +67,12 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1;
-        public bool loop, playOnAwake;
         public Audio.AudioMixerGroup outputAudioMixerGroup;
         float until = -1;
         public int timesPlayed { get; private set; }
         public bool isPlaying => Time.time < until;
         public void Play() { if (clip != null) { until = Time.time + clip.length; timesPlayed++; } }
         public void PlayOneShot(AudioClip c) { if (c != null) { until = Math.Max(until, Time.time + c.length); timesPlayed++; } }
-        public void Stop() => until = -1;
     }
 
     public class Camera : Behaviour
@@ -87,13 +85,13 @@ namespace UnityEngine
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.enabled && c.CompareTag("MainCamera"));
     }
 
-    public class Texture : Object { public int width, height; }
-    public class RenderTexture : Texture { public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; } }
+    public class Texture : Object { }
+    public class RenderTexture : Texture { public RenderTexture(int width, int height, int depth) { } }
     /// <summary>Holds the bytes it was made from.</summary>
     public class Texture2D : Texture
     {
         byte[] data = new byte[0];
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        public Texture2D(int width, int height) { }
         public bool LoadImage(byte[] bytes) { data = bytes; return true; }
         public byte[] GetRawTextureData() => data;
     }
@@ -109,7 +107,6 @@ namespace UnityEngine
         public int positionCount { get => points.Length; set => Array.Resize(ref points, value); }
         public void SetVertexCount(int count) => positionCount = count;
         public void SetPosition(int index, Vector3 position) => points[index] = position;
-        public Vector3 GetPosition(int index) => points[index];
     }
 
     public class ParticleSystem : Component

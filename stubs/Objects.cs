@@ -8,7 +8,6 @@ using System.Reflection;
 namespace UnityEngine
 {
     public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-    public enum HideFlags { None }
 
     [AttributeUsage(AttributeTargets.All)] public class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class HideInInspector : Attribute { }
@@ -24,7 +23,6 @@ namespace UnityEngine
         internal bool destroyed;
         string objName = "";
         public virtual string name { get => objName; set => objName = value; }
-        public HideFlags hideFlags;
 
         static bool Dead(Object o) => o is null || o.destroyed;
         public static bool operator ==(Object a, Object b) => Dead(a) && Dead(b) || ReferenceEquals(a, b);
@@ -176,7 +174,6 @@ namespace UnityEngine
         internal readonly List<Transform> children = new List<Transform>();
         public Vector3 localPosition;
         public Quaternion localRotation = Quaternion.identity;
-        public Vector3 localScale = Vector3.one;
 
         public Transform parent { get => parentT; set => SetParent(value); }
         public void SetParent(Transform p) => SetParent(p, true);
@@ -203,7 +200,6 @@ namespace UnityEngine
         public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 forward => rotation * Vector3.forward;
         public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
         public Transform root => parentT == null ? this : parentT.root;
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
@@ -216,7 +212,6 @@ namespace UnityEngine
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 TransformPoint(Vector3 p) => position + rotation * p;
         public Vector3 InverseTransformPoint(Vector3 p) => Quaternion.Inverse(rotation) * (p - position);
-        public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
         internal IEnumerable<Transform> Subtree()
         {
             yield return this;
@@ -241,7 +236,6 @@ namespace UnityEngine
                 Messages.Call(this, value ? "OnEnable" : "OnDisable");
             }
         }
-        public bool isActiveAndEnabled => on && gameObject.activeInHierarchy;
         internal void enabledRaw(bool value) => on = value;
     }
 
@@ -255,14 +249,11 @@ namespace UnityEngine
             if (m == null) { Debug.LogError("Coroutine " + methodName + " not found"); return null; }
             return StartCoroutine((IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
         }
-        public void StopAllCoroutines() => Coroutines.running.RemoveAll(c => c.owner == this);
         public void Invoke(string methodName, float time) => EngineHost.invokes.Add(new EngineHost.Invoked(this, methodName, Time.time + time, -1));
         public void InvokeRepeating(string methodName, float time, float repeatRate) =>
             EngineHost.invokes.Add(new EngineHost.Invoked(this, methodName, Time.time + time, repeatRate));
         public void CancelInvoke() => EngineHost.invokes.RemoveAll(i => i.owner == this);
         public void CancelInvoke(string methodName) => EngineHost.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-        public bool IsInvoking(string methodName) => EngineHost.invokes.Any(i => i.owner == this && i.method == methodName);
-        public static void print(object message) => Debug.Log(message);
     }
 
     /// <summary>Calls methods by name through reflection, public or not.</summary>
@@ -313,7 +304,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("warning: " + message);
         public static void LogError(object message) => Console.WriteLine("error: " + message);
         public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
     }

@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
+    public enum ForceMode { Force, Impulse }
 
     public abstract class Collider : Component
     {
@@ -41,11 +41,9 @@ namespace UnityEngine
     public class CharacterController : CapsuleCollider
     {
         public bool isGrounded { get; private set; }
-        public Vector3 velocity { get; private set; }
         public CharacterController() { height = 2; }
         public void Move(Vector3 motion)
         {
-            Vector3 start = transform.position;
             transform.position += motion;
             isGrounded = false;
             Vector3 c = transform.TransformPoint(center);
@@ -60,7 +58,6 @@ namespace UnityEngine
                     isGrounded = true;
                 }
             }
-            velocity = Time.deltaTime > 0 ? (transform.position - start) / Time.deltaTime : Vector3.zero;
         }
     }
 
@@ -68,8 +65,7 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity;
         public bool useGravity = true, isKinematic;
-        public float mass = 1, drag, angularDrag = 0.05f;
-        public Vector3 position { get => transform.position; set => transform.position = value; }
+        public float mass = 1;
 
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -78,8 +74,6 @@ namespace UnityEngine
             {
                 case ForceMode.Force: velocity += force / mass * Time.fixedDeltaTime; break;
                 case ForceMode.Impulse: velocity += force / mass; break;
-                case ForceMode.VelocityChange: velocity += force; break;
-                case ForceMode.Acceleration: velocity += force * Time.fixedDeltaTime; break;
             }
         }
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
@@ -103,7 +97,6 @@ namespace UnityEngine
         public Collision(Collider collider) { this.collider = collider; }
         public GameObject gameObject => collider.gameObject;
         public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
     }
 
     public static class Physics
@@ -127,8 +120,6 @@ namespace UnityEngine
             foreach (AI.NavMeshAgent agent in Object.FindObjectsOfType<AI.NavMeshAgent>()) agent.Walk(dt);
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Raycast(origin, direction, out _, maxDistance, layerMask);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
             Raycast(ray.origin, ray.direction, out hitInfo, maxDistance, layerMask);
         /// <summary>The nearest enabled collider in the mask along the ray; a shape the ray starts in is not hit.</summary>
