@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -11,18 +12,18 @@ public class cible : MonoBehaviour
     void Update()
     {
         info inf = transform.root.GetComponent<info>();
-        if (inf != null && (Target == null || (Target.GetComponent<info>() != null && Target.GetComponent<info>().dead)))
+        info target_info = Target != null ? Target.GetComponent<info>() : null;
+        if (inf != null && (Target == null || (target_info != null && target_info.dead)))
         {
-            Target = null;
-            float best = Mathf.Infinity;
+            List<GameObject> enemies = new List<GameObject>();
             foreach (info other in easy.me.all_info)
             {
-                if (other != null && other.team != inf.team && !other.dead && Vector3.Distance(other.transform.position, transform.position) < best)
+                if (other != null && other.team != inf.team && !other.dead)
                 {
-                    best = Vector3.Distance(other.transform.position, transform.position);
-                    Target = other.gameObject;
+                    enemies.Add(other.gameObject);
                 }
             }
+            Target = easy.me.proche(enemies, transform.position);
         }
         if (Target != null)
         {

@@ -74,9 +74,14 @@ public class easy : MonoBehaviour
         float dist = Mathf.Infinity;
         foreach (GameObject item in list)
         {
-            if (item != null && Vector3.Distance(item.transform.position, p) < dist)
+            if (item == null)
             {
-                dist = Vector3.Distance(item.transform.position, p);
+                continue;
+            }
+            float d = Vector3.Distance(item.transform.position, p);
+            if (d < dist)
+            {
+                dist = d;
                 best = item;
             }
         }
