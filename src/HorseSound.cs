@@ -107,12 +107,8 @@ public class HorseSound : MonoBehaviour
 			base.transform.position = easy.me.player.transform.position + new Vector3(1f, 0f, 1f);
 		}
 		speed = meca.GetFloat("Speed");
-		// Speeds from 0 to 1, including exactly 1, leave the volumes as they were; negative speeds
-		// mute every gait.
-		if (speed <= 1f && speed >= 0f)
-		{
-		}
-		else if (speed >= 1f && speed < 2f)
+		// Speeds below 1, negative ones included, mute every gait.
+		if (speed >= 1f && speed < 2f)
 		{
 			walk.volume = 1f;
 			galop.volume = 0f;

@@ -97,10 +97,10 @@ public class MyFuckingCam : MonoBehaviour {
             }
             return;
         }
-        // Over 25 units away the camera jumps to 3 above easy.me.iam rather than catching up
+        // Over 25 units away the camera jumps to 3 above its target rather than catching up
         // slowly.
         if (Vector3.Distance(transform.position, target.transform.position) > 25) {
-            transform.position = easy.me.iam.transform.position + new Vector3(0, 3, 0);
+            transform.position = target.transform.position + new Vector3(0, 3, 0);
         }
 
         // Calculate the current rotation angles

@@ -289,6 +289,7 @@ public class deplace : MonoBehaviour
             // clamped to 1.
             var finalAngle = Mathf.Clamp(angle * smothAngle, -1, 1) * Mathf.Sign(1);
             bh = finalAngle;
+            bv = 1;
            
         }
         else
@@ -412,7 +413,7 @@ public class deplace : MonoBehaviour
     
     /// <summary>
     /// Turns the character from raw input relative to the camera. Horizontal input smaller than 0.3
-    /// is treated as a dead zone.
+    /// is treated as a dead zone, and 0.3 comes off toward zero on either side.
     /// </summary>
     void Rotate()
     {
@@ -424,7 +425,7 @@ public class deplace : MonoBehaviour
         }
 
 
-        velocityDirection.x -= 0.3f;
+        velocityDirection.x -= 0.3f * Mathf.Sign(velocityDirection.x);
 
 
         Vector3 newRotation = transform.forward;

@@ -78,7 +78,7 @@ public class gMissile : MonoBehaviour {
 			}
 			if(other.gameObject.transform.root.GetComponentInChildren<info>()!=null) {
 				if(other.gameObject.transform.root.GetComponentInChildren<info>() != mono ) {
-					(other.transform).gameObject.SendMessage("takedmg",1,SendMessageOptions.DontRequireReceiver);
+					(other.transform).gameObject.SendMessage("takedmg",mono,SendMessageOptions.DontRequireReceiver);
 				}
 			}
 			if(other.gameObject.tag!=gameObject.tag) {
@@ -154,7 +154,7 @@ public class gMissile : MonoBehaviour {
 		}
 		// This runs for any collider, including same-team ones.
 		if(Send_takedmg) {
-			(other.transform).gameObject.SendMessage("takedmg",this,SendMessageOptions.DontRequireReceiver);
+			(other.transform).gameObject.SendMessage("takedmg",mono,SendMessageOptions.DontRequireReceiver);
 		}
 		if(Easy_Particle!=0) {
 			

@@ -300,13 +300,15 @@ public class gWeapon : MonoBehaviour {
 		
 		if(CanUse) {
 			if(!easy.me.isfinish) {
-				// Player-controlled weapons follow the fire button; others rely on CheckHit to set
-				// shoot.
+				// Player-controlled weapons follow the fire button until the match is finished;
+				// others rely on CheckHit to set shoot.
 				if (ETCInput.GetButton ("fire")) {
 					shoot=true;
 				} else {
 					shoot=false;
 				}
+			} else {
+				shoot=false;
 			}
 		}
 		if(Time.time>nextFire && shoot)

@@ -13,8 +13,9 @@ public class MagicFix : MonoBehaviour {
     public void OnEnable() {
         RaycastHit hit;
         if (Physics.Raycast(transform.position, Vector3.down, out hit, Mathf.Infinity, (int)canBuildLayers)) {
-            // Tilts up to match the surface normal, then sinks along the new up by off so it sits
-            // into slopes.
+            // Moves onto the hit point, tilts up to match the surface normal, then sinks along the
+            // new up by off so it sits into slopes.
+            transform.position = hit.point;
             transform.rotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
            
             transform.position -= transform.up * off;

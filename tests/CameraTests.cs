@@ -12,7 +12,10 @@ public class CameraTests : World
         var follow = Add<Cam_follow>("cam", 0, 10, -10);
         var pinned = Add<MyFuckingCam>("cam2", 0, 5, -10);
         pinned.fix_pos = new Vector3(0, 7, 0);
+        var chase = Add<MyFuckingCam>("cam3");
+        chase.target = Obj("car", 0, 0, 77).transform;
         Step(2);
+        Assert.Equal(new Vector3(0, 3, 77), chase.transform.position);
         Assert.Same(game.iam.transform, follow.target);
         Assert.Equal(-10, follow.transform.position.z, 3);
         Assert.InRange(follow.transform.position.y, 5.1f, 9.9f);

@@ -174,6 +174,6 @@ public class LevelTests : World
         go.SetActive(true);
         var normal = new Vector3(1, Mathf.Sqrt(99), 0) / 10;
         Assert.Equal(0, Vector3.Angle(go.transform.up, normal), 2);
-        Assert.Equal(new Vector3(1, 5, 0) - normal * 1.5f, go.transform.position);
+        Assert.True(Vector3.Distance(new Vector3(1, Mathf.Sqrt(99) - 10, 0) - normal * 1.5f, go.transform.position) < 1e-4f);
     }
 }

@@ -23,7 +23,9 @@ public class MoveTests : World
         Walker(player);
         Walker(bot);
         bot.gameObject.AddComponent<cible>();
+        bot.transform.eulerAngles = new Vector3(0, 180, 0);
         Run(0.2f);
+        Assert.Equal(1, bot.GetComponent<Animator>().GetFloat("Vertical"));
         Input.SetAxis("Vertical", 1);
         Run(1);
         Input.SetAxis("Vertical", 0);
@@ -31,6 +33,8 @@ public class MoveTests : World
         Assert.Equal(0, player.transform.position.y, 2);
         Assert.True(bot.transform.position.z < 19);
         Assert.InRange(Vector3.Angle(bot.transform.forward, player.transform.position - bot.transform.position), 0, 5);
+        Assert.True(bot.GetComponent<cible>().target_distance < 5);
+        Assert.Equal(0, bot.GetComponent<Animator>().GetFloat("Vertical"));
     }
 
     [Fact]
@@ -83,5 +87,9 @@ public class MoveTests : World
         Input.SetAxis("Horizontal", 1);
         for (int i = 0; i < 10; i++) dep.SendMessage("Rotate");
         Assert.Equal(1, dep.transform.forward.x, 2);
+        Input.SetAxis("Vertical", 1);
+        Input.SetAxis("Horizontal", -1);
+        for (int i = 0; i < 10; i++) dep.SendMessage("Rotate");
+        Assert.Equal(-35, Mathf.Atan2(dep.transform.forward.x, dep.transform.forward.z) * Mathf.Rad2Deg, 0);
     }
 }

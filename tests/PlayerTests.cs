@@ -105,6 +105,9 @@ public class PlayerTests : World
         sound.meca.SetFloat("Speed", 2.5f);
         Step();
         Assert.Equal(new[] { 0f, 1, 0, 0 }, new[] { sound.walk.volume, sound.trot.volume, sound.galop.volume, sound.fast.volume });
+        sound.meca.SetFloat("Speed", 0.4f);
+        Step();
+        Assert.Equal(new[] { 0f, 0, 0, 0 }, new[] { sound.walk.volume, sound.trot.volume, sound.galop.volume, sound.fast.volume });
         horse.Hit(100);
         Assert.True(sound.GetComponent<HorseController>().Death);
         Assert.Null(rider.transform.parent);

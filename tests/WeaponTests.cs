@@ -52,9 +52,9 @@ public class WeaponTests : World
     }
 
     [Fact]
-    public void An_empty_magazine_reloads_and_refills()
+    public void An_empty_magazine_reloads_and_refills_until_the_end()
     {
-        Easy();
+        var game = Easy();
         Sound();
         var gun = Gun(Unit("P", 0), 1, 0.1f);
         gun.munition_max = 2;
@@ -64,6 +64,9 @@ public class WeaponTests : World
         Run(1);
         Assert.Equal(2, gun.particle.particleCount);
         Run(1);
+        Assert.Equal(4, gun.particle.particleCount);
+        game.isfinish = true;
+        Run(2);
         Assert.Equal(4, gun.particle.particleCount);
     }
 
@@ -114,6 +117,15 @@ public class WeaponTests : World
         m.OnTriggerEnter(col);
         Assert.InRange(enemy.life, 2, 3);
         Assert.True(m == null);
+
+        info struck = Unit("S", 1, 0, 5), mate = Unit("M", 0, 0, 8);
+        var byMessage = Obj("missile2").AddComponent<gMissile>();
+        byMessage.mono = owner;
+        byMessage.colli = byMessage.Send_takedmg = true;
+        byMessage.OnCollisionEnter(new Collision(struck.gameObject.AddComponent<BoxCollider>()));
+        byMessage.OnTriggerEnter(mate.gameObject.AddComponent<BoxCollider>());
+        Assert.InRange(struck.life, 2, 3);
+        Assert.InRange(mate.life, 2, 3);
     }
 
     [Fact]
