@@ -9,7 +9,7 @@ public class AnimationClipOverrides : MonoBehaviour {
 	[Serializable]
 	private class AnimationClipOverride {
 		public string clipNamed = string.Empty;
-		public AnimationClip overrideWith = new AnimationClip();
+		public AnimationClip overrideWith;
 		
 	}
 

@@ -247,7 +247,10 @@ public class deplace : MonoBehaviour
                 if (Input.GetKeyDown(KeyCode.Space) || ETCInput.GetButtonDown("Jump"))
                 {
                     velocity_vertical = Jump_Power;
-                    meca.Play("Jump");
+                    if (meca != null)
+                    {
+                        meca.Play("Jump");
+                    }
                 }
             }
             else

@@ -92,7 +92,8 @@ public class gWeapon : MonoBehaviour {
 	void Start () {
 		// The rotation is captured before any look-at aims the weapon.
 		start_rotation = transform.rotation;
-		if(this.gameObject.GetComponent<AudioSource>()!=null) {
+		audiosion = this.gameObject.GetComponent<AudioSource>();
+		if(audiosion==null) {
 			 audiosion = this.gameObject.AddComponent<AudioSource>();
 		}
 		if(this.gameObject.GetComponent<LineRenderer>()!=null) {
@@ -117,12 +118,11 @@ public class gWeapon : MonoBehaviour {
 		inf=this.gameObject.transform.root.GetComponentInChildren<info>();
 		cib=this.gameObject.transform.root.GetComponentInChildren<cible>();
 
-		// Targets the next team in the list, wrapping around, so two teams hit each other. inf is
-		// read here before its null check below.
-		layer = easy.me.team[(inf.team+1)%easy.me.team.Count].layerMask;
+		// Targets the next team in the list, wrapping around, so two teams hit each other.
 		
 		
 		if(inf!=null) {
+			layer = easy.me.team[(inf.team+1)%easy.me.team.Count].layerMask;
 			if(missiles.Length!=0) {
 				// The missile prefab is chosen by iam, wrapping around the array.
 				missile=missiles[inf.iam%missiles.Length];
@@ -217,7 +217,7 @@ public class gWeapon : MonoBehaviour {
 			if (sound.Length!=0) {
 				int i = Random.Range(0,sound.Length);
 				
-				// audiosion is only set when an AudioSource already exists.
+				// audiosion is the weapon's own AudioSource, added in Start when it has none.
 				audiosion.clip = sound[i];
 				audiosion.pitch = Random.Range (0.9f,1.1f);
 				audiosion.volume = Random.Range (0.2f,0.3f);
@@ -291,7 +291,7 @@ public class gWeapon : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 		// A dead owner stops all invoked calls and disables this weapon for good.
-		if(inf.dead)
+		if(inf!=null && inf.dead)
 		{
 			shoot = false;
 			CancelInvoke();

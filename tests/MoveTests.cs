@@ -46,6 +46,8 @@ public class MoveTests : World
         Ground();
         info player = Unit("P", 0), bot = Unit("B", 1, 10, 0);
         var dep = Walker(player);
+        // A player without an Animator still jumps.
+        Object.DestroyImmediate(player.GetComponent<Animator>());
         dep.can_boost = true;
         var agent = bot.gameObject.AddComponent<NavMeshAgent>();
         bot.gameObject.AddComponent<cible>().Target = player.gameObject;

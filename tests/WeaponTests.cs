@@ -35,12 +35,19 @@ public class WeaponTests : World
         missile.AddComponent<Rigidbody>().useGravity = false;
         missile.AddComponent<gMissile>();
         gun.missile = EngineHost.MakePrefab(missile);
+        // Shot sounds play on the gun's own AudioSource, or on one added to a gun that has none,
+        // here a gun with no owner info.
+        gun.gameObject.AddComponent<AudioSource>();
+        var loose = Obj("loose", 5, 1, 0).AddComponent<gWeapon>();
+        loose.CanUse = true;
+        foreach (var g in new[] { gun, loose }) g.sound = new[] { new AudioClip("bang", 0.1f) };
         Run(0.3f);
         ETCInput.SetButton("fire", true);
         Run(1);
         ETCInput.SetButton("fire", false);
         Assert.Equal(2, gun.particle.particleCount);
         Assert.Equal(14, bot.life);
+        foreach (var g in new[] { gun, loose }) Assert.Equal("bang", g.GetComponentsInChildren<AudioSource>().Single().clip.name);
         var flying = Object.FindObjectsOfType<gMissile>();
         Assert.Equal(2, flying.Length);
         Assert.True(flying.All(m => m.speed == 40 && m.atk == 3 && m.root == player.gameObject && m.mono == player));
