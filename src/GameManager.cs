@@ -34,6 +34,12 @@ public class GameManager : MonoBehaviour
 
     void Awake()
     {
+        if (me)
+        {
+            // A second copy from reloading the menu removes itself so me keeps its data.
+            DestroyImmediate(gameObject);
+            return;
+        }
         me = this;
         DontDestroyOnLoad(gameObject);
     }

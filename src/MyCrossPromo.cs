@@ -60,6 +60,7 @@ public class MyCrossPromo : MonoBehaviour {
 
 		if (www.error != null) {
 			AdShown = false;
+			img.enabled = false;
 			Debug.LogError("CrossPromo: WWW error: " + www.error);
 		} else {
 
@@ -107,8 +108,8 @@ public class MyCrossPromo : MonoBehaviour {
 
 		yield return new WaitForEndOfFrame();
 
-		// If the image finishes first, the descriptor may still fail later, but the banner is
-		// already showing.
+		// If the image finishes first and the descriptor fails later, that failure hides the banner
+		// again.
 		if (AdShown == true) {
 			bt.gameObject.SetActive(true);
 			img.enabled = true;

@@ -40,8 +40,13 @@ public class Sonman : MonoBehaviour {
     public bool debug = false;
 
     void Awake() {
+        if (me) {
+            // A second hub from reloading its scene removes itself so me stays the first.
+            DestroyImmediate(gameObject);
+            return;
+        }
         me = this;
-        // Survives scene loads; me points to the latest Sonman to wake.
+        // Survives scene loads.
         DontDestroyOnLoad(this);
     }
 

@@ -231,20 +231,19 @@ public class deplace : MonoBehaviour
     }
 
     /// <summary>
-    /// Only the CharacterController path applies vertical motion. Bots never jump and only
-    /// accumulate gravity.
+    /// Only the CharacterController path applies vertical motion. Bots never jump.
     /// </summary>
     public void Jump()
     {
         if (car != null)
         {
-            if (car.isGrounded && !inf.bot)
+            if (car.isGrounded)
             {
 
                 // A small downward speed while grounded keeps isGrounded true on the next step.
                 velocity_vertical = -Gravity * Time.deltaTime;
 
-                if (Input.GetKeyDown(KeyCode.Space) || ETCInput.GetButtonDown("Jump"))
+                if (!inf.bot && (Input.GetKeyDown(KeyCode.Space) || ETCInput.GetButtonDown("Jump")))
                 {
                     velocity_vertical = Jump_Power;
                     if (meca != null)

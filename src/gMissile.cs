@@ -29,14 +29,14 @@ public class gMissile : MonoBehaviour {
 	// Use this for initialization
 	IEnumerator Start () {
 		rig = this.gameObject.GetComponent<Rigidbody>();
-		// Homing is only active for the first quarter second, then switched off for good.
-		yield return new WaitForSeconds (0.25f);
-		homming = false;
 		// -1 means no timed explosion.
 		if(Explode_After!=-1f) {
 			Invoke("Explosion",Explode_After);
 		}
 		Sonman.me.play_sound(son_start,transform.position);
+		// Homing is only active for the first quarter second, then switched off for good.
+		yield return new WaitForSeconds (0.25f);
+		homming = false;
 	}
 	
 	// Update is called once per frame
@@ -74,8 +74,8 @@ public class gMissile : MonoBehaviour {
 			if(prefab_destroy!=null) {
 				GameObject go = (GameObject)Instantiate(prefab_destroy, gameObject.transform.position, Quaternion.identity);
 				Destroy (go,2f);
-				Destroy(gameObject);
 			}
+			Destroy(gameObject);
 			if(other.gameObject.transform.root.GetComponentInChildren<info>()!=null) {
 				if(other.gameObject.transform.root.GetComponentInChildren<info>() != mono ) {
 					(other.transform).gameObject.SendMessage("takedmg",mono,SendMessageOptions.DontRequireReceiver);
@@ -92,8 +92,8 @@ public class gMissile : MonoBehaviour {
 		if(prefab_destroy!=null) {
 			GameObject go = (GameObject)Instantiate(prefab_destroy, gameObject.transform.position, Quaternion.identity);
 			Destroy (go,2f);
-			Destroy(gameObject,0f);
 		}
+		Destroy(gameObject,0f);
 		
 	}
 	public void Explosion() {

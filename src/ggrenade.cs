@@ -23,6 +23,7 @@ public class ggrenade : MonoBehaviour {
 	public Collider box;
 	public Rigidbody rig;
 	public bool explosion_on_collider;
+	private bool exploded;
 
 	public Tagg tagg;
 	private string stagg;
@@ -60,6 +61,11 @@ public class ggrenade : MonoBehaviour {
 
 	}
 	public void boom() {
+		// Blows up once; later collisions before the deferred destruction are ignored.
+		if(exploded) {
+			return;
+		}
+		exploded = true;
 		if(sfx!=null) {
 			GameObject sfx_go = (GameObject)Instantiate(sfx,transform.position,Quaternion.identity);
 			Destroy(sfx_go,5f);

@@ -75,7 +75,7 @@ public class MenuTests : World
     {
         Sound();
         GameManager.me.perso[0].speed = 2;
-        EngineHost.AddScene("Menu", () => Add<Menu>("menu"));
+        EngineHost.AddScene("Menu", () => { Add<GameManager>("GameManager"); Add<Menu>("menu"); });
         EngineHost.AddScene("Level", () => Add<Camera>("level"));
         EngineHost.LoadScene(0);
         Step();
@@ -95,6 +95,7 @@ public class MenuTests : World
         Step();
         Assert.Equal((1, 2), (EngineHost.loadedScene, GameManager.me.inlevel));
         EngineHost.LoadScene(0);
+        Assert.Single(Object.FindObjectsOfType<GameManager>());
         Assert.Throws<FormatException>(() => Button("Play", bouton.Do.GolevelNumber, bouton.Make.intt).OnPointerDown(new PointerEventData()));
     }
 
