@@ -118,10 +118,10 @@ public class gWeapon : MonoBehaviour {
 		inf=this.gameObject.transform.root.GetComponentInChildren<info>();
 		cib=this.gameObject.transform.root.GetComponentInChildren<cible>();
 
-		// Targets the next team in the list, wrapping around, so two teams hit each other.
 		
 		
 		if(inf!=null) {
+			// Targets the next team in the list, wrapping around, so two teams hit each other.
 			layer = easy.me.team[(inf.team+1)%easy.me.team.Count].layerMask;
 			if(missiles.Length!=0) {
 				// The missile prefab is chosen by iam, wrapping around the array.
