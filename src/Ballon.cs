@@ -92,9 +92,7 @@ public class Ballon : MonoBehaviour {
         Vector3 segVelocity = direction * speed * Time.deltaTime;
         int iii = 0;
         List<Vector3> l = new List<Vector3>();
-        Vector3 muliplume = Physics.gravity;
-        // Gravity always overrides the Physics.gravity read just above.
-        muliplume = Gravity;
+        Vector3 muliplume = Gravity;
         for (int i = 1; i < segmentCount; i++) {
             // Time per step so one step moves segmentScale units, e.g. scale 1 and speed 4 gives
             // 0.25. A zero velocity gives 0 and the point stays put.
@@ -184,7 +182,7 @@ public class Ballon : MonoBehaviour {
         ready = true;
         rig.isKinematic = false;
         if (Instance_on_Shoot != null) {
-            GameObject myBalletIns = Instantiate(Instance_on_Shoot, transform.position, Quaternion.identity) as GameObject;
+            Instantiate(Instance_on_Shoot, transform.position, Quaternion.identity);
         }
         action_shoot.Invoke();
 
@@ -218,12 +216,10 @@ public class Ballon : MonoBehaviour {
         // Signed heading in degrees to b1 and b2 from the ball's forward axis, 0 straight ahead
         // and positive to the right.
         Vector3 local = transform.InverseTransformPoint(b1.transform.position);
-        float angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
-        angle1 = angle;
+        angle1 = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
 
         local = transform.InverseTransformPoint(b2.transform.position);
-        angle = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
-        angle2 = angle;
+        angle2 = Mathf.Atan2(local.x, local.z) * Mathf.Rad2Deg;
         if (follow != null) {
             follower = false;
             rig.useGravity = false;
@@ -240,7 +236,6 @@ public class Ballon : MonoBehaviour {
             // Finds the path point nearest the ball; 1000 caps the search, so a ball further than
             // that from all points counts as nearest to index 0.
             float best = 1000;
-            Vector3 bestv = Vector3.zero;
             Vector3 m_p = transform.position;
             int co = 0;
             int bb = 0;
@@ -248,7 +243,6 @@ public class Ballon : MonoBehaviour {
                 float d = Vector3.Distance(p, m_p);
                 if (d < best) {
                     best = d;
-                    bestv = p;
                     bb = co;
                 }
                 co++;
@@ -259,7 +253,7 @@ public class Ballon : MonoBehaviour {
                 follower = false;
             }
             else if (bb + boost < segments.Length) {
-                Vector3 block = segments[bb + (int)(boost)];
+                Vector3 block = segments[bb + (int)boost];
                 Vector3 velo = block - transform.position;
                 velo = velo.normalized;
                 rig.velocity = velo * Time.deltaTime * speed * boost;
@@ -398,7 +392,7 @@ public class Ballon : MonoBehaviour {
 
         if (Other.transform.tag == "Goal1" ) {
             if (instance_When_Goal != null) {
-                GameObject myBalletIns = Instantiate(instance_When_Goal, transform.position, transform.rotation) as GameObject;
+                Instantiate(instance_When_Goal, transform.position, transform.rotation);
             }
             scor2++;
             Reset();
@@ -408,7 +402,7 @@ public class Ballon : MonoBehaviour {
         if (Other.transform.tag == "Goal2") {
 
             if (instance_When_Goal != null) {
-                GameObject myBalletIns = Instantiate(instance_When_Goal, transform.position, transform.rotation) as GameObject;
+                Instantiate(instance_When_Goal, transform.position, transform.rotation);
             }
             scor1++;
             

@@ -22,11 +22,10 @@ public class Ginstance : MonoBehaviour {
     }
     public IEnumerator route() {
 
-        int pl = pos.Length;
         Vector3 player_position = easy.me.iam.transform.position;
-        for (int i = pl - 1; i >= 0; i--) {
+        for (int i = pos.Length - 1; i >= 0; i--) {
             if (pos[i].transform.childCount == 0 && Vector3.Distance(pos[i].transform.position, player_position) < 600) {
-                create.Add(Instantiate(glist[Random.Range(0, glist.Length - 0)], pos[i].transform));
+                create.Add(Instantiate(glist[Random.Range(0, glist.Length)], pos[i].transform));
                 // Retagging stops the marker from being found on the next Refresh, so each marker
                 // is filled only once.
                 pos[i].tag = "Box";

@@ -51,13 +51,12 @@ public class HorseSound : MonoBehaviour
 		GetComponent<HorseController>().Mounted = false;
 		Debug.Log("Tru sdfsd e ");
 		easy.me.iam.transform.SetParent(null);
-		MonoBehaviour[] componentsInChildren = easy.me.iam.GetComponentsInChildren<MonoBehaviour>(true);
-		foreach (MonoBehaviour monoBehaviour in componentsInChildren)
+		foreach (MonoBehaviour monoBehaviour in easy.me.iam.GetComponentsInChildren<MonoBehaviour>(true))
 		{
 			monoBehaviour.enabled = true;
 		}
 		// The horse's box collider is a trigger only while dead; after sets it back.
-		base.gameObject.GetComponent<BoxCollider>().isTrigger = true;
+		gameObject.GetComponent<BoxCollider>().isTrigger = true;
 		easy.me.iam.GetComponent<CapsuleCollider>().enabled = true;
 		easy.me.iam.GetComponent<Rider>().Mounted = false;
 		easy.me.iam.GetComponent<Rider>().IsInHorse = false;
@@ -66,13 +65,13 @@ public class HorseSound : MonoBehaviour
 		// This must stay after the rider changes above, since they all reach the rider through
 		// easy.me.iam.
 		easy.me.iam = easy.me.player;
-		easy.me.scriptplayer.meca.SetBool("Mount", value: false);
-		easy.me.scriptplayer.meca.SetBool("Galloping", value: false);
-		easy.me.scriptplayer.meca.SetBool("Mount", value: false);
+		easy.me.scriptplayer.meca.SetBool("Mount", false);
+		easy.me.scriptplayer.meca.SetBool("Galloping", false);
+		easy.me.scriptplayer.meca.SetBool("Mount", false);
 		easy.me.scriptplayer.meca.SetFloat("Horizontal", 0f);
 		easy.me.scriptplayer.meca.SetFloat("Vertical", 0f);
-		easy.me.scriptplayer.meca.SetBool("OnGround", value: true);
-		easy.me.scriptplayer.meca.SetBool("MountSide", value: false);
+		easy.me.scriptplayer.meca.SetBool("OnGround", true);
+		easy.me.scriptplayer.meca.SetBool("MountSide", false);
 		easy.me.scriptplayer.meca.Play("Base Layer.Idle Blend");
 		// after is invoked by name, so renaming that method silently stops the revive; it runs one
 		// second after the rider is thrown.
@@ -81,16 +80,15 @@ public class HorseSound : MonoBehaviour
 
 	private void after()
 	{
-		meca.SetBool("dead", value: false);
-		base.enabled = true;
-		MonoBehaviour[] componentsInChildren = base.transform.GetComponentsInChildren<MonoBehaviour>(true);
-		foreach (MonoBehaviour monoBehaviour in componentsInChildren)
+		meca.SetBool("dead", false);
+		enabled = true;
+		foreach (MonoBehaviour monoBehaviour in transform.GetComponentsInChildren<MonoBehaviour>(true))
 		{
 			monoBehaviour.enabled = true;
 		}
-		base.gameObject.GetComponent<BoxCollider>().isTrigger = false;
-		base.gameObject.GetComponent<info>().dead = false;
-		base.gameObject.GetComponent<info>().life = 10f;
+		gameObject.GetComponent<BoxCollider>().isTrigger = false;
+		gameObject.GetComponent<info>().dead = false;
+		gameObject.GetComponent<info>().life = 10f;
 	}
 
 	private void Update()
@@ -104,7 +102,7 @@ public class HorseSound : MonoBehaviour
 				call.Play();
 			}
 			meca.Play("Base Layer.Idle Blend");
-			base.transform.position = easy.me.player.transform.position + new Vector3(1f, 0f, 1f);
+			transform.position = easy.me.player.transform.position + new Vector3(1f, 0f, 1f);
 		}
 		speed = meca.GetFloat("Speed");
 		// Speeds below 1, negative ones included, mute every gait.

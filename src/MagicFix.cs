@@ -12,7 +12,7 @@ public class MagicFix : MonoBehaviour {
 	// Use this for initialization
     public void OnEnable() {
         RaycastHit hit;
-        if (Physics.Raycast(transform.position, Vector3.down, out hit, Mathf.Infinity, (int)canBuildLayers)) {
+        if (Physics.Raycast(transform.position, Vector3.down, out hit, Mathf.Infinity, canBuildLayers)) {
             // Moves onto the hit point, tilts up to match the surface normal, then sinks along the
             // new up by off so it sits into slopes.
             transform.position = hit.point;

@@ -118,9 +118,7 @@ public class MyCrossPromo : MonoBehaviour {
 	public void play(){
 
 
-		string url = "" + id;
-
-		Application.OpenURL( url);
+		Application.OpenURL(id);
 
 
 	}

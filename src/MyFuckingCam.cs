@@ -65,9 +65,8 @@ public class MyFuckingCam : MonoBehaviour {
     }
     // Use this for initialization
     void Start () {
-        distance = distance;
         if (use_super) {
-            super_position = (GameObject.FindGameObjectsWithTag("Weapon")).ToList();
+            super_position = GameObject.FindGameObjectsWithTag("Weapon").ToList();
             // Every 0.3 seconds records in pro the Weapon-tagged spot that easy.me.proche picks
             // for the target.
             InvokeRepeating("checkpos", 0, 0.3f);
@@ -127,8 +126,7 @@ public class MyFuckingCam : MonoBehaviour {
 		// Position reuses heightDamping as its smoothing rate.
 		transform.position = Vector3.Lerp(transform.position, local_pos, heightDamping * Time.deltaTime);
 
-        Vector3 finpos;
-        finpos = new Vector3(transform.position.x, currentHeight, transform.position.z) + off;
+        Vector3 finpos = new Vector3(transform.position.x, currentHeight, transform.position.z) + off;
         // A non-zero fix_pos axis pins that axis; zero means free, so an axis can never be pinned
         // at exactly 0.
         if (fix_pos.x != 0) {

@@ -41,7 +41,7 @@ public class Parcticule_Collision : MonoBehaviour
         }
 
         // Refills the reused list; only the first numCollisionEvents entries belong to this call.
-        int numCollisionEvents = ParticlePhysicsExtensions.GetCollisionEvents(ps, other, collisionEvents);
+        int numCollisionEvents = ps.GetCollisionEvents(other, collisionEvents);
 
         for (int i = 0; i < numCollisionEvents; i++)
         {

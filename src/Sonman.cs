@@ -100,9 +100,8 @@ public class Sonman : MonoBehaviour {
         AudioSource only = null;
 
 
-        int kl = (int)so;
         // The enum value is used as a list index, so All must be ordered to match Sonnore.
-        all = All[kl].son;
+        all = All[(int)so].son;
          
         if (all.Count == 0) return;
         only = all[Random.Range(0, all.Count)];

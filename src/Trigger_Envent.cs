@@ -40,7 +40,7 @@ public class Trigger_Envent : MonoBehaviour {
 				
 			}
 			if(obj!=null) {
-				GameObject go = (GameObject)Instantiate(obj,  transform.position, transform.rotation);
+				GameObject go = Instantiate(obj, transform.position, transform.rotation);
 				Destroy(go,3f);
 			}
 			// A value of -1 means keep this object; any other value destroys it after that many

@@ -89,9 +89,7 @@ public class VolleyTeam : MonoBehaviour {
                     }
                 }
             }
-           var ppa= tt[(player.team + 1) % tt.Length].Zone.name;
-
-            Debug.Log("Zone Shoot Name"+ ppa);
+            Debug.Log("Zone Shoot Name"+ tt[(player.team + 1) % tt.Length].Zone.name);
 
             // The target zone is the hitter's team index plus one, wrapped, so with two teams team
             // 0 aims at zone 1 and team 1 at zone 0.

@@ -289,7 +289,7 @@ public class deplace : MonoBehaviour
             float angle = Mathf.Atan2(localTarget.x, localTarget.z) * Mathf.Rad2Deg;
             // Any angle above 0.2 degrees saturates to full steer: 10 degrees times 5 is 50,
             // clamped to 1.
-            var finalAngle = Mathf.Clamp(angle * smothAngle, -1, 1) * Mathf.Sign(1);
+            var finalAngle = Mathf.Clamp(angle * smothAngle, -1, 1);
             bh = finalAngle;
             bv = 1;
            
@@ -304,9 +304,8 @@ public class deplace : MonoBehaviour
                 {
                     directionVector = new Vector3(bh, 0, bv);
                     Quaternion direction = Quaternion.LookRotation(directionVector);
-                    float ypos = 0;
                     // Convert Euler into Vector3 to make mathematical operations numerically accessible
-                    Vector3 secondRotation = new Vector3(ypos, Camera.main.gameObject.transform.eulerAngles.y, 0);
+                    Vector3 secondRotation = new Vector3(0, Camera.main.gameObject.transform.eulerAngles.y, 0);
 
                     // Add the Euler angles:
                     var angle = direction.eulerAngles + secondRotation;
@@ -318,9 +317,8 @@ public class deplace : MonoBehaviour
             {
                 directionVector = new Vector3(bh2, 0, bv2);
                 Quaternion direction = Quaternion.LookRotation(directionVector);
-                float ypos = 0;
                 // Convert Euler into Vector3 to make mathematical operations numerically accessible
-                Vector3 secondRotation = new Vector3(ypos, Camera.main.gameObject.transform.eulerAngles.y, 0);
+                Vector3 secondRotation = new Vector3(0, Camera.main.gameObject.transform.eulerAngles.y, 0);
 
                 // Add the Euler angles:
                 var angle = direction.eulerAngles + secondRotation;
@@ -491,7 +489,7 @@ public class deplace : MonoBehaviour
     public GameObject hit_forward()
     {
         RaycastHit hit;
-        int layerMask = 1 << (gameObject).layer;
+        int layerMask = 1 << gameObject.layer;
 
         // Invert the mask to collide against every layer except this object's own.
         layerMask = ~layerMask;
@@ -516,10 +514,6 @@ public class deplace : MonoBehaviour
    {
 
     RaycastHit hit;
-    int layerMask = 1 << (gameObject).layer;
-       
-    // Invert the mask to collide against every layer except this object's own.
-    layerMask = ~layerMask;
 
         Debug.DrawLine(transform.position + transform.up * 5, transform.position - transform.up * 5, Color.green, 1.0f);
 

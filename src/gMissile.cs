@@ -72,13 +72,13 @@ public class gMissile : MonoBehaviour {
 		if(colli) {
 			Debug.Log("Missile other"+ other.gameObject.name);
 			if(prefab_destroy!=null) {
-				GameObject go = (GameObject)Instantiate(prefab_destroy, gameObject.transform.position, Quaternion.identity);
+				GameObject go = Instantiate(prefab_destroy, gameObject.transform.position, Quaternion.identity);
 				Destroy (go,2f);
 			}
 			Destroy(gameObject);
 			if(other.gameObject.transform.root.GetComponentInChildren<info>()!=null) {
 				if(other.gameObject.transform.root.GetComponentInChildren<info>() != mono ) {
-					(other.transform).gameObject.SendMessage("takedmg",mono,SendMessageOptions.DontRequireReceiver);
+					other.gameObject.SendMessage("takedmg",mono,SendMessageOptions.DontRequireReceiver);
 				}
 			}
 			if(other.gameObject.tag!=gameObject.tag) {
@@ -90,7 +90,7 @@ public class gMissile : MonoBehaviour {
 	public void OnImpact()
 	{
 		if(prefab_destroy!=null) {
-			GameObject go = (GameObject)Instantiate(prefab_destroy, gameObject.transform.position, Quaternion.identity);
+			GameObject go = Instantiate(prefab_destroy, gameObject.transform.position, Quaternion.identity);
 			Destroy (go,2f);
 		}
 		Destroy(gameObject,0f);
@@ -124,9 +124,9 @@ public class gMissile : MonoBehaviour {
 			}
 			Debug.Log ("Gmissile Explosion" + rb.Count);
 			foreach (Rigidbody body in rb) {
-				(body.transform).gameObject.SendMessage("takethis",(float)atk,SendMessageOptions.DontRequireReceiver);
+				body.gameObject.SendMessage("takethis",(float)atk,SendMessageOptions.DontRequireReceiver);
 		
-				body.AddExplosionForce (explosionPower*sizexplosion, transform.position, explosionRadius,1f*sizexplosion,ForceMode.Impulse);
+				body.AddExplosionForce (explosionPower*sizexplosion, transform.position, explosionRadius,sizexplosion,ForceMode.Impulse);
 				
 			}
 			
@@ -141,12 +141,12 @@ public class gMissile : MonoBehaviour {
 		if(other.gameObject.transform.root.GetComponentInChildren<info>()!=null && other.gameObject.transform.root.GetComponentInChildren<info>() != mono) {
 			// Only a different team takes damage; the firer's own info is skipped first.
 			if(other.gameObject.transform.root.GetComponentInChildren<info>().team != mono.team) {
-				other.transform.gameObject.BroadcastMessage("hits",SendMessageOptions.DontRequireReceiver);
+				other.gameObject.BroadcastMessage("hits",SendMessageOptions.DontRequireReceiver);
 				other.gameObject.transform.root.GetComponentInChildren<info>().takedmg(mono);
 				active=true;
 				Destroy(gameObject);
 				if(prefab_destroy!=null) {
-					GameObject go = (GameObject)Instantiate(prefab_destroy, gameObject.transform.position, Quaternion.identity);
+					GameObject go = Instantiate(prefab_destroy, gameObject.transform.position, Quaternion.identity);
 					Destroy (go,2f);
 					Destroy(gameObject);
 				}
@@ -154,7 +154,7 @@ public class gMissile : MonoBehaviour {
 		}
 		// This runs for any collider, including same-team ones.
 		if(Send_takedmg) {
-			(other.transform).gameObject.SendMessage("takedmg",mono,SendMessageOptions.DontRequireReceiver);
+			other.gameObject.SendMessage("takedmg",mono,SendMessageOptions.DontRequireReceiver);
 		}
 		if(Easy_Particle!=0) {
 			

@@ -109,7 +109,7 @@ public class gWeapon : MonoBehaviour {
 			shoot_pos = this.gameObject;
 		}
 		if(effect!=null) {
-			obj_effect = (GameObject)Instantiate(effect,shoot_pos.transform.position,shoot_pos.transform.rotation);
+			obj_effect = Instantiate(effect,shoot_pos.transform.position,shoot_pos.transform.rotation);
 			obj_effect.transform.parent = shoot_pos.transform;
 			// Hides the spawned muzzle effect after 0.15 s.
 			StartCoroutine("next_frame");
@@ -156,7 +156,7 @@ public class gWeapon : MonoBehaviour {
 			}
 			if(lookat && target!=null)
 			{
-				transform.LookAt(target.transform.position+new Vector3(.0f,1f,0)*1);
+				transform.LookAt(target.transform.position+Vector3.up);
 			}
 			easy.me.score+=1;
 			
@@ -174,7 +174,7 @@ public class gWeapon : MonoBehaviour {
 			nextFire = Time.time + fireRate;
 			if(missile!=null) {
 				
-				GameObject go=Instantiate(missile,(shoot_pos.transform.position),shoot_pos.transform.rotation) as GameObject;
+				GameObject go=Instantiate(missile,shoot_pos.transform.position,shoot_pos.transform.rotation);
 				go.SetActive(true);
 				
 				if(go.GetComponent<gMissile>()!=null) {
@@ -205,7 +205,7 @@ public class gWeapon : MonoBehaviour {
 				son_onshoot.Play();
 			}
 			if(instan!=null) {
-				GameObject o = (GameObject)Instantiate(instan,shoot_pos.transform.position,shoot_pos.transform.rotation);
+				GameObject o = Instantiate(instan,shoot_pos.transform.position,shoot_pos.transform.rotation);
 				o.transform.SetParent(shoot_pos.transform);
 				Destroy(o,1f);
 				}

@@ -44,8 +44,6 @@ public class ggrenade : MonoBehaviour {
 		if(move) {
 			DOTween.Init();
 			my = DOTween.Sequence();
-			Vector3 real = target;
-			target = real;
 			my.Append(rig.DOJump(target,hauteur,1,durer));
 			my.SetEase(Ease.Linear);
 			my.SetLoops(0);
@@ -67,7 +65,7 @@ public class ggrenade : MonoBehaviour {
 		}
 		exploded = true;
 		if(sfx!=null) {
-			GameObject sfx_go = (GameObject)Instantiate(sfx,transform.position,Quaternion.identity);
+			GameObject sfx_go = Instantiate(sfx,transform.position,Quaternion.identity);
 			Destroy(sfx_go,5f);
 		}
 		if(easyparty!=-1) {
@@ -83,7 +81,7 @@ public class ggrenade : MonoBehaviour {
 		
 		
 		// The radius is twice SizeExplosion, 10 by default.
-		float explosionRadius = (SizeExplosion * sizexplosion);
+		float explosionRadius = SizeExplosion * sizexplosion;
 		Collider[] colliders = Physics.OverlapSphere (transform.position, explosionRadius);
 		List<Rigidbody> rb = new List<Rigidbody>();
 		foreach (Collider hit in colliders) {
@@ -91,12 +89,12 @@ public class ggrenade : MonoBehaviour {
 			// 250 money.
 			if(hit.tag == stagg) {
 				
-				(hit.gameObject.transform.root).SendMessage("takexplosion",15,SendMessageOptions.DontRequireReceiver);
+				hit.transform.root.SendMessage("takexplosion",15,SendMessageOptions.DontRequireReceiver);
 				
 				if(send_dmg_info) {
 					if(hit.GetComponent<info>()!=null) {
 						hit.GetComponent<info>().takethis(100);
-						GameManager.me.money += (250);
+						GameManager.me.money += 250;
 					}
 					
 				}
@@ -112,7 +110,7 @@ public class ggrenade : MonoBehaviour {
 			if(add_force_to_rig) {
 				body.isKinematic = false;
 				body.useGravity=true;
-				body.AddExplosionForce (explosionForce*sizexplosion, transform.position, explosionRadius,1f*sizexplosion,ForceMode.Impulse);
+				body.AddExplosionForce (explosionForce*sizexplosion, transform.position, explosionRadius,sizexplosion,ForceMode.Impulse);
 			}
 		}
 		
