@@ -32,7 +32,7 @@ public class GroupUi : MonoBehaviour {
 		for(i=0;i<all.Length;i++) {
 			if(all[i].gameObject!=this.gameObject) {
 				// All icons are made transparent first, then the first max ones are set to white.
-				all[i].color = new Color(0,0,0,0);
+				all[i].color = Color.clear;
 			}
 		}
 

@@ -35,7 +35,7 @@ public class LookAt : MonoBehaviour {
 	// Update is called once per frame
 	void  Update () {
 		if(target!= null){
-            var taa = target.transform.position + new Vector3(0, 1, 0);
+            var taa = target.transform.position + Vector3.up;
 
 			// With fix_y the aim point takes this object's height so it only turns around the
 			// vertical axis.

@@ -342,7 +342,7 @@ public class deplace : MonoBehaviour
             }
         }
 
-        Vector3 velo = new Vector3(0, 0, 0);
+        Vector3 velo = Vector3.zero;
         if (inf.bot)
         {
             velo.y -= Gravity * Time.deltaTime;
