@@ -90,21 +90,21 @@ public class Ballon : MonoBehaviour {
         // Scaling by Time.deltaTime only sets the starting magnitude; segTime below divides it
         // back out, so each step still covers about segmentScale units.
         Vector3 segVelocity = direction * speed * Time.deltaTime;
-        int iii = 0;
-        List<Vector3> l = new List<Vector3>();
-        Vector3 muliplume = Gravity;
+        int bounces = 0;
+        List<Vector3> line_points = new List<Vector3>();
+        Vector3 acceleration = Gravity;
         for (int i = 1; i < segmentCount; i++) {
             // Time per step so one step moves segmentScale units, e.g. scale 1 and speed 4 gives
             // 0.25. A zero velocity gives 0 and the point stays put.
             float segTime = (segVelocity.sqrMagnitude != 0) ? segmentScale / segVelocity.magnitude : 0;
             if (!use_gravity) {
-                muliplume = Vector3.zero;
+                acceleration = Vector3.zero;
             }
-            segVelocity = segVelocity + muliplume * segTime;
+            segVelocity = segVelocity + acceleration * segTime;
             RaycastHit hit;
             if (Physics.Raycast(segments[i - 1], segVelocity, out hit, segmentScale, layer)) {
                 _HitObject = hit.collider;
-                iii++;
+                bounces++;
                 hit_point = hit.point;
                 // Stops the point on the surface it hit instead of passing through it.
                 segments[i] = segments[i - 1] + segVelocity.normalized * hit.distance;
@@ -117,12 +117,12 @@ public class Ballon : MonoBehaviour {
                 // Keeps every point between 0.25 and 150 in height, so the path never dips under
                 // the floor.
                 segments[i].y = Mathf.Clamp(segments[i].y, 0.25f, 150);
-                if (iii <= Max_Collide) {
-                    l.Add(segments[i]);
+                if (bounces <= Max_Collide) {
+                    line_points.Add(segments[i]);
                 }
                 // Takes back the gravity share for the part of the step left after impact, then
                 // mirrors the velocity about the surface normal.
-                segVelocity = segVelocity - muliplume * (segmentScale - hit.distance) / segVelocity.magnitude;
+                segVelocity = segVelocity - acceleration * (segmentScale - hit.distance) / segVelocity.magnitude;
                 segVelocity = Vector3.Reflect(segVelocity, hit.normal);
             } else {
                  segments[i] = segments[i - 1] + segVelocity * segTime;
@@ -134,16 +134,16 @@ public class Ballon : MonoBehaviour {
                     segments[i].z += CurveZ.Evaluate(p);
                 }
                 segments[i].y = Mathf.Clamp(segments[i].y, 0.25f, 150);
-                if (iii <= Max_Collide) {
-                    l.Add(segments[i]);
+                if (bounces <= Max_Collide) {
+                    line_points.Add(segments[i]);
                 }
             }
         }
         if (sightLine != null) {
             // Fewer vertices than segments when bounces past Max_Collide were cut off.
-            sightLine.SetVertexCount(l.Count);
-            for (int i = 0; i < l.Count; i++) {
-                sightLine.SetPosition(i, l[i]);
+            sightLine.SetVertexCount(line_points.Count);
+            for (int i = 0; i < line_points.Count; i++) {
+                sightLine.SetPosition(i, line_points[i]);
             }
         }
 
@@ -237,23 +237,23 @@ public class Ballon : MonoBehaviour {
             // that from all points counts as nearest to index 0.
             float best = 1000;
             Vector3 m_p = transform.position;
-            int co = 0;
-            int bb = 0;
+            int index = 0;
+            int nearest = 0;
             foreach (Vector3 p in segments) {
                 float d = Vector3.Distance(p, m_p);
                 if (d < best) {
                     best = d;
-                    bb = co;
+                    nearest = index;
                 }
-                co++;
+                index++;
             }
             // Path following ends once the ball is within 0.25 of the last point, after which
             // gravity takes over.
             if (segments.Length != 0 && Vector3.Distance(transform.position, segments[segments.Length - 1]) < 0.25f) {
                 follower = false;
             }
-            else if (bb + boost < segments.Length) {
-                Vector3 block = segments[bb + (int)boost];
+            else if (nearest + boost < segments.Length) {
+                Vector3 block = segments[nearest + (int)boost];
                 Vector3 velo = block - transform.position;
                 velo = velo.normalized;
                 rig.velocity = velo * Time.deltaTime * speed * boost;

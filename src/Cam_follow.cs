@@ -45,9 +45,9 @@ public class Cam_follow : MonoBehaviour {
 		transform.position -= currentRotation * Vector3.forward * distance;
 	
 		// Set the height of the camera
-        Vector3 gg = transform.position;
-        gg.y = currentHeight;
-        transform.position = gg;
+        Vector3 pos = transform.position;
+        pos.y = currentHeight;
+        transform.position = pos;
 	
 		// Always look at the target
 		transform.LookAt (target);

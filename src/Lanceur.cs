@@ -13,8 +13,8 @@ public class Lanceur : MonoBehaviour {
     /// SphereCollider and this object a Collider.
     /// </summary>
     public void Create_Obj() {
-        var uu = GameObject.Instantiate(Obj, transform.position + offset, transform.rotation);
-        Physics.IgnoreCollision(uu.GetComponent<SphereCollider>(), transform.GetComponent<Collider>());
+        var created = GameObject.Instantiate(Obj, transform.position + offset, transform.rotation);
+        Physics.IgnoreCollision(created.GetComponent<SphereCollider>(), transform.GetComponent<Collider>());
     }
     // Update is called once per frame
     void Update() {

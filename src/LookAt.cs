@@ -21,31 +21,31 @@ public class LookAt : MonoBehaviour {
 
     public void Check_target() {
 
-		var xx = FindObjectsOfType<info>().ToList();
-		xx.Remove(inf);
+		var others = FindObjectsOfType<info>().ToList();
+		others.Remove(inf);
 		// Keeps only those on the opposite bot side that are alive; with none left the current
 		// target is kept.
-		xx =  xx.Where(item=>item.bot!=inf.bot && item.dead==false).ToList();
-		List<GameObject> xxGO = new List<GameObject>();
-		xxGO.AddRange(  xx.Select(item=>item.gameObject));
-		if( xxGO.Count!=0)
-		target = easy.me.proche(xxGO,transform.position);
+		others =  others.Where(item=>item.bot!=inf.bot && item.dead==false).ToList();
+		List<GameObject> others_go = new List<GameObject>();
+		others_go.AddRange(  others.Select(item=>item.gameObject));
+		if( others_go.Count!=0)
+		target = easy.me.proche(others_go,transform.position);
 
     }
 	// Update is called once per frame
 	void  Update () {
 		if(target!= null){
-            var taa = target.transform.position + Vector3.up;
+            var aim = target.transform.position + Vector3.up;
 
 			// With fix_y the aim point takes this object's height so it only turns around the
 			// vertical axis.
-			if(fix_y)taa.y = transform.position.y;
+			if(fix_y)aim.y = transform.position.y;
 			if( Vector3.Distance(target.transform.position,  transform.position)>30)
 			{
-                transform.LookAt(taa); 
+                transform.LookAt(aim); 
 			}else
 			{
-                transform.LookAt(taa);
+                transform.LookAt(aim);
 			}
 
         }else

@@ -19,13 +19,13 @@ public class Position_by_level : MonoBehaviour {
         float last_y = 0;
         foreach (var item in obj)
         {
-            Vector3 vv = item.transform.position;
-            vv.x += Random.Range(-5, 5);
+            Vector3 pos = item.transform.position;
+            pos.x += Random.Range(-5, 5);
             // Ints exclude the max, so each step drops 0 to 5 units: e.g. 0, -3, -3, -7.
-            vv.y = last_y + Random.Range(-5, 1);
-            vv.z += Random.Range(-5, 5);
-            last_y = vv.y;
-            item.transform.position = vv;
+            pos.y = last_y + Random.Range(-5, 1);
+            pos.z += Random.Range(-5, 5);
+            last_y = pos.y;
+            item.transform.position = pos;
         }
         yield return new WaitForSeconds(1);
 

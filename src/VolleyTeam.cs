@@ -55,10 +55,10 @@ public class VolleyTeam : MonoBehaviour {
             player.meca.Play("HandsUp");
             ballon.follower = true;
             if (player.iambot) {
-                Vector3 zz = player.transform.position;
+                Vector3 pos = player.transform.position;
                 // Any y above 5 takes this branch, so the y > 10 test in the else branch can never
                 // be true and only the "down" values apply there.
-                if (zz.y > 5) {
+                if (pos.y > 5) {
                     //up
                     ballon.boost = 5 + Random.Range(0, 3);
                     ballon.offset_rotation.y = 150 - Random.Range(50, 100);
@@ -74,8 +74,8 @@ public class VolleyTeam : MonoBehaviour {
                     }
                 }
             } else {
-                Vector3 zz = player.transform.position;
-                if (zz.y > 5) {
+                Vector3 pos = player.transform.position;
+                if (pos.y > 5) {
                     //up
                     ballon.boost = 5 + GameManager.me.wood / 25;
                     ballon.offset_rotation.y = 150 - GameManager.me.wood;
@@ -121,15 +121,15 @@ public class VolleyTeam : MonoBehaviour {
     /// ground level.
     /// </summary>
     public Vector3 random_pos_in_bounds(Collider c) {
-        Vector3 extent = c.transform.position;
+        Vector3 point = c.transform.position;
 
         Bounds b = c.bounds;
         Debug.Log(b.max.x);
-        extent.x = Random.Range(b.min.x, b.max.x); //left/right
-        extent.y = Random.Range(b.min.y, b.max.y); //up/down
-        extent.z = Random.Range(b.min.z, b.max.z); //forward/back
-        extent.y = 0;
-        return extent;
+        point.x = Random.Range(b.min.x, b.max.x); //left/right
+        point.y = Random.Range(b.min.y, b.max.y); //up/down
+        point.z = Random.Range(b.min.z, b.max.z); //forward/back
+        point.y = 0;
+        return point;
     }
     // Update is called once per frame
     void Update() {
@@ -140,8 +140,8 @@ public class VolleyTeam : MonoBehaviour {
                 if(!item.Ontime)
                 item.Target.transform.position = item.start_pos;
             }
-            var qsd = easy.me.proche(allplayer, ballon.hit_point);
-            qsd.GetComponent<VolleyPlayer>().Target.transform.position= ballon.hit_point;
+            var nearest = easy.me.proche(allplayer, ballon.hit_point);
+            nearest.GetComponent<VolleyPlayer>().Target.transform.position= ballon.hit_point;
         }
     }
 }

@@ -9,14 +9,14 @@ using UnityEngine.AI;
 public class deplace : MonoBehaviour
 {
     info inf;
-    cible cc;
+    cible cib;
     public Transform hit_pos;
 
 
 
 	[HeaderAttribute("Script")]
 	private Animator meca;
-    private CharacterController car;
+    private CharacterController controller;
     private NavMeshAgent nav;
     private Rigidbody rig;
     private SkinnedMeshRenderer skin;
@@ -83,7 +83,7 @@ public class deplace : MonoBehaviour
 
 
     /// <summary>
-    /// Components are looked up on this object and its children, so any of rig, car, nav or skin
+    /// Components are looked up on this object and its children, so any of rig, controller, nav or skin
     /// may stay null and each use is guarded.
     /// </summary>
     void Start()
@@ -99,7 +99,7 @@ public class deplace : MonoBehaviour
         }
 
 
-        cc = transform.root.GetComponent<cible>();
+        cib = transform.root.GetComponent<cible>();
         inf = transform.root.GetComponentInChildren<info>();
        
         if (meca == null && gameObject.GetComponentInChildren<Animator>() != null)
@@ -120,7 +120,7 @@ public class deplace : MonoBehaviour
         }
         if (gameObject.GetComponentInChildren<CharacterController>() != null)
         {
-            car = gameObject.GetComponentInChildren<CharacterController>();
+            controller = gameObject.GetComponentInChildren<CharacterController>();
         }
        
         if (gameObject.GetComponentInChildren<NavMeshAgent>() != null)
@@ -155,9 +155,9 @@ public class deplace : MonoBehaviour
     /// </summary>
     public void navaction()
     {
-        if(cc.Target !=null && nav != null)
+        if(cib.Target !=null && nav != null)
         {
-            nav.SetDestination(cc.Target.transform.position);
+            nav.SetDestination(cib.Target.transform.position);
            
         }
         
@@ -189,9 +189,9 @@ public class deplace : MonoBehaviour
 
             if(automatique)
             {
-                if (cc.Target !=null)
+                if (cib.Target !=null)
                 {
-                    lookme(cc.Target);
+                    lookme(cib.Target);
                 }
             }
 
@@ -235,9 +235,9 @@ public class deplace : MonoBehaviour
     /// </summary>
     public void Jump()
     {
-        if (car != null)
+        if (controller != null)
         {
-            if (car.isGrounded)
+            if (controller.isGrounded)
             {
 
                 // A small downward speed while grounded keeps isGrounded true on the next step.
@@ -261,9 +261,9 @@ public class deplace : MonoBehaviour
 
         }
 
-        if (car != null)
+        if (controller != null)
         {
-            last_ground = car.isGrounded;
+            last_ground = controller.isGrounded;
         }
     }
 
@@ -278,18 +278,18 @@ public class deplace : MonoBehaviour
         
         if (automatique)
         {
-                if (cc.Target == null)
+                if (cib.Target == null)
                 {
                     return;
                 }
                    
             
-            float smothAngle = 5;
-            var localTarget = transform.InverseTransformPoint(cc.Target.transform.position);
+            float smoothAngle = 5;
+            var localTarget = transform.InverseTransformPoint(cib.Target.transform.position);
             float angle = Mathf.Atan2(localTarget.x, localTarget.z) * Mathf.Rad2Deg;
             // Any angle above 0.2 degrees saturates to full steer: 10 degrees times 5 is 50,
             // clamped to 1.
-            var finalAngle = Mathf.Clamp(angle * smothAngle, -1, 1);
+            var finalAngle = Mathf.Clamp(angle * smoothAngle, -1, 1);
             bh = finalAngle;
             bv = 1;
            
@@ -334,7 +334,7 @@ public class deplace : MonoBehaviour
         if (inf.bot)
         {
             // A bot inside zone_aggro of its target stops and loses its built-up speed.
-            if (zone_aggro > cc.target_distance)
+            if (zone_aggro > cib.target_distance)
             {
                 max_speed.x = 0;
                 bh = 0;
@@ -390,9 +390,9 @@ public class deplace : MonoBehaviour
             velocity /= 1.3f;
         }
 
-        if (car != null && can_move)
+        if (controller != null && can_move)
         {
-            car.Move(velo + velocity);
+            controller.Move(velo + velocity);
 
         }
         if (rig != null && can_move)
@@ -458,18 +458,18 @@ public class deplace : MonoBehaviour
             Sonman.me.play_sound(Sonnore.boost, transform.position);
         }
     }
-    public void lookme(GameObject tt)
+    public void lookme(GameObject target)
     {
-        if (tt != null)
+        if (target != null)
         {
             // The target's height is replaced with our own so the character only turns around the
             // vertical axis.
-            Vector3 targetPostition = new Vector3(tt.transform.position.x,
+            Vector3 targetPosition = new Vector3(target.transform.position.x,
                                             this.transform.position.y,
-                                            tt.transform.position.z);
+                                            target.transform.position.z);
 
 
-            Quaternion newRotation = Quaternion.LookRotation(targetPostition - this.transform.position);
+            Quaternion newRotation = Quaternion.LookRotation(targetPosition - this.transform.position);
             this.transform.rotation = Quaternion.Lerp(transform.rotation, newRotation, Time.deltaTime * speed_rotation);
         }
     }

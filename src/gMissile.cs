@@ -23,7 +23,7 @@ public class gMissile : MonoBehaviour {
 	public bool colli;
 	public bool useY;
 
-	private float tt;
+	private float elapsed;
 	private Rigidbody rig;
 	public bool active;
 	// Use this for initialization
@@ -42,12 +42,12 @@ public class gMissile : MonoBehaviour {
 	// Update is called once per frame
 	void FixedUpdate () {
 		
-		tt += Time.deltaTime;
+		elapsed += Time.deltaTime;
 		float y = 0f;
 		if(useY) {
 			// The curve is read over the first second only; after that it stays at its last key, 0
 			// by default.
-			y = curvey.Evaluate(Mathf.Clamp01(tt));
+			y = curvey.Evaluate(Mathf.Clamp01(elapsed));
 		}
 		// Speed is scaled by the frame time and then set as a velocity, so 100 at a 0.02 step
 		// gives 2 units per second.

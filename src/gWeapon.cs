@@ -76,7 +76,7 @@ public class gWeapon : MonoBehaviour {
 	public GameObject target;
 	public Transform hand_droite;
 	public Transform hand_gauche;
-	private AudioSource audiosion;
+	private AudioSource audio_source;
 	private LineRenderer gunLine;
 	private Quaternion start_rotation;
 	public Transform obj_ray_hit;
@@ -92,9 +92,9 @@ public class gWeapon : MonoBehaviour {
 	void Start () {
 		// The rotation is captured before any look-at aims the weapon.
 		start_rotation = transform.rotation;
-		audiosion = this.gameObject.GetComponent<AudioSource>();
-		if(audiosion==null) {
-			 audiosion = this.gameObject.AddComponent<AudioSource>();
+		audio_source = this.gameObject.GetComponent<AudioSource>();
+		if(audio_source==null) {
+			 audio_source = this.gameObject.AddComponent<AudioSource>();
 		}
 		if(this.gameObject.GetComponent<LineRenderer>()!=null) {
 			gunLine = this.gameObject.GetComponent<LineRenderer>();
@@ -217,11 +217,11 @@ public class gWeapon : MonoBehaviour {
 			if (sound.Length!=0) {
 				int i = Random.Range(0,sound.Length);
 				
-				// audiosion is the weapon's own AudioSource, added in Start when it has none.
-				audiosion.clip = sound[i];
-				audiosion.pitch = Random.Range (0.9f,1.1f);
-				audiosion.volume = Random.Range (0.2f,0.3f);
-				audiosion.Play();
+				// audio_source is the weapon's own AudioSource, added in Start when it has none.
+				audio_source.clip = sound[i];
+				audio_source.pitch = Random.Range (0.9f,1.1f);
+				audio_source.volume = Random.Range (0.2f,0.3f);
+				audio_source.Play();
 			}
 			if(obj_effect!=null) {
 				obj_effect.SetActive(true);

@@ -26,12 +26,12 @@ public class ggrenade : MonoBehaviour {
 	private bool exploded;
 
 	public Tagg tagg;
-	private string stagg;
+	private string tag_name;
 	
 	public Sequence my;
 	// Use this for initialization
 	public void Start () {
-		stagg = tagg.ToString();
+		tag_name = tagg.ToString();
 		box = gameObject.GetComponent<BoxCollider>();
 		if(gameObject.GetComponent<Rigidbody>()!=null) {
 			rig = gameObject.GetComponent<Rigidbody>();
@@ -87,7 +87,7 @@ public class ggrenade : MonoBehaviour {
 		foreach (Collider hit in colliders) {
 			// Only colliders with the chosen tag are hit; each matching info collider also adds
 			// 250 money.
-			if(hit.tag == stagg) {
+			if(hit.tag == tag_name) {
 				
 				hit.transform.root.SendMessage("takexplosion",15,SendMessageOptions.DontRequireReceiver);
 				

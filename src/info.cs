@@ -191,10 +191,10 @@ public class info : MonoBehaviour
             // Bots take the next weapon after the player's, wrapping with the modulo, so a list of
             // 3 with inweapon at 2 gives a bot weapon 0.
             GameObject item_weap = GameManager.me.weapon[(GameManager.me.inweapon + ibot) % GameManager.me.weapon.Count].iam;
-            Transform prefabby = Object.Instantiate(item_weap.transform, right_hand.transform.localPosition, Quaternion.identity);
-            prefabby.transform.parent = right_hand.transform;
-            prefabby.transform.localEulerAngles = Vector3.zero;
-            prefabby.transform.localPosition = Vector3.zero;
+            Transform weapon = Object.Instantiate(item_weap.transform, right_hand.transform.localPosition, Quaternion.identity);
+            weapon.transform.parent = right_hand.transform;
+            weapon.transform.localEulerAngles = Vector3.zero;
+            weapon.transform.localPosition = Vector3.zero;
 
 
         }
@@ -290,10 +290,10 @@ public class info : MonoBehaviour
     {
         Hit(50);
     }
-    public void takethis(float dd)
+    public void takethis(float dmg)
     {
         Debug.Log(" INFO takethis");
-        Hit(dd);
+        Hit(dmg);
     }
 
     /// <summary>
@@ -372,8 +372,8 @@ public class info : MonoBehaviour
 
             if (meca != null && meca.isInitialized)
             {
-                int stateStanding = meca.GetCurrentAnimatorStateInfo(0).fullPathHash;
-                if (stateStanding != Animator.StringToHash("Base Layer.hit"))
+                int state = meca.GetCurrentAnimatorStateInfo(0).fullPathHash;
+                if (state != Animator.StringToHash("Base Layer.hit"))
                 {
                     meca.SetBool("hit", true);
                 }
@@ -416,9 +416,9 @@ public class info : MonoBehaviour
             {
                 instance_Random inst = gameObject.GetComponentInChildren<instance_Random>();
                 inst.transform.parent = null;
-                MeshRenderer mder = inst.transform.GetComponentInChildren<MeshRenderer>();
-                mder.gameObject.AddComponent<MeshCollider>();
-                mder.gameObject.GetComponent<MeshCollider>().convex = true;
+                MeshRenderer mr = inst.transform.GetComponentInChildren<MeshRenderer>();
+                mr.gameObject.AddComponent<MeshCollider>();
+                mr.gameObject.GetComponent<MeshCollider>().convex = true;
 
                 inst.gameObject.AddComponent<Rigidbody>();
                 inst.gameObject.GetComponent<Rigidbody>().AddExplosionForce(10, inst.transform.position, 10.0f);
