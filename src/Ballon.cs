@@ -110,9 +110,10 @@ public class Ballon : MonoBehaviour {
                 segments[i] = segments[i - 1] + segVelocity.normalized * hit.distance;
                 if (use_Curve) {
                     // Fraction of the path done, as for the other points.
-                    segments[i].x += CurveX.Evaluate(1f / segmentCount * i);
-                    segments[i].y += CurveY.Evaluate(1f / segmentCount * i);
-                    segments[i].z += CurveZ.Evaluate(1f / segmentCount * i);
+                    float p = 1f / segmentCount * i;
+                    segments[i].x += CurveX.Evaluate(p);
+                    segments[i].y += CurveY.Evaluate(p);
+                    segments[i].z += CurveZ.Evaluate(p);
                 }
                 // Keeps every point between 0.25 and 150 in height, so the path never dips under
                 // the floor.
